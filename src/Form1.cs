@@ -1,0 +1,1157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.IO.Pipes;
+using System.Linq;
+using System.Security.Principal;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+
+
+namespace Tender
+{
+    public partial class Form1 : Form
+    {
+
+        string OpenFilePath = "";
+        string SaveSWBPath;
+        bool IsReadSWBFile;
+        bool IsSealed;
+        bool IsSaved;
+        string JSHasValue;
+        float ratTreeAndForm;
+        float ratWebAndForm;
+        string inputXMLpath;
+        string CurrentEXEDirectory;
+        string FileType;
+        string VersionDirectory;
+        List<string> XsdList = new List<string>();
+        string HtmlFIlePath;
+        string HTMLNAME = "/Fm.html";
+        string XMLNAME = "/Swb.xml";
+        Dictionary<string, string> FileSaveType = new Dictionary<string, string>
+        {
+            { "工程量清单",".sllg"},
+            { "投标报价清单",".sllt"},
+            {"招标控制价清单",".sllz"},
+        };
+       
+        public Form1()
+        {
+            this.InitializeComponent();
+            this.ratTreeAndForm = (float)this.treeView_SeeStructure.Width / (float)this.Width;
+            this.ratWebAndForm = (float)this.webBrowser_show.Width / (float)this.Width;
+            CurrentEXEDirectory = Application.StartupPath;
+            webBrowser_show.ScriptErrorsSuppressed = true;
+            DeleteFiles();
+            SetMenu(true);
+            IsPipeOpenFile();
+        }
+
+        /// <summary>
+        /// 判断是否接收到管道的字符串
+        /// </summary>
+        private void IsPipeOpenFile()
+        {
+
+            string fileFullPath = GetPipeString();
+            if (File.Exists(fileFullPath))
+            {
+                SetMenu(true);
+                IsReadSWBFile = false;
+                IsSealed = false;
+                SaveBtn.Text = "存为商务标文件";
+                DeleteFiles();
+                inputXMLpath = fileFullPath;
+                UseXsdCheckXml(inputXMLpath);
+                if (!Directory.Exists(VersionDirectory))
+                {
+                    return;
+                }
+                LoadXmlinfo(inputXMLpath);
+                HtmlFIlePath = CurrentEXEDirectory + HTMLNAME;
+            
+            }
+        }
+
+        /// <summary>
+        /// 字符编码转换
+        /// </summary>
+        /// <param name="recvStr"></param>
+        /// <returns></returns>
+        public string UTF8ToUnicode(string recvStr)
+        {
+            byte[] s_str = System.Text.Encoding.UTF8.GetBytes(recvStr);// 将utf-8的字符串转换为 utf-8编码格式的字节数组
+            byte[] d_str = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.Default, s_str);// 将 utf-8编码格式的字节数组 转换成 GB2312的字节数组
+            return System.Text.Encoding.Default.GetString(d_str);
+        }
+
+        /// <summary>
+        /// 管道接收传过来的字符串
+        /// </summary>
+        /// <returns></returns>
+        private string GetPipeString()
+        {
+            try
+            {
+                #region 建立管道通信
+                NamedPipeClientStream pipeClient =
+                    new NamedPipeClientStream(".", "mypipey",
+                        PipeDirection.InOut, PipeOptions.None,
+                        TokenImpersonationLevel.Anonymous);
+
+                System.Console.WriteLine("这是怎么回事啊？");
+                pipeClient.Connect(1500);
+                System.Console.WriteLine("连接成功！");
+                #endregion
+
+                string strResult = new StreamReader(pipeClient, Encoding.Unicode).ReadToEnd();
+                System.Console.WriteLine("读取数据！");
+                System.Console.WriteLine(strResult);
+
+                return strResult;
+
+
+            }
+            catch (System.Exception e)
+            {
+                System.Console.WriteLine(e);
+                return null;
+
+            }
+        }
+
+        /// <summary>
+        /// 打开外传过来的文件
+        /// </summary>
+        private void OpenFiles()
+        {
+            
+        }
+        /// <summary>
+        /// 窗体大小变化时更改显示区域
+        /// </summary>
+        private void SetAutoSize()
+        {
+            this.treeView_SeeStructure.Width = (int)(this.Width * ratTreeAndForm);
+            this.webBrowser_show.Location = new Point(this.treeView_SeeStructure.Width + 20, this.treeView_SeeStructure.Location.Y);
+            this.webBrowser_show.Width = (int)(this.Width * ratWebAndForm);
+        }
+
+        private void VersionInfo(string input)
+        {
+            
+        }
+        /// <summary>
+        /// 窗体大小变化函数
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void Form1_SizeChanged(object sender, EventArgs e)
+        {
+            SetAutoSize();
+        }
+
+        /// <summary>
+        /// 文件载入按钮点击
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 载入ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string tempZipFile = this.CurrentEXEDirectory + "/Ls.zip";
+            string tempUnZipFile = this.CurrentEXEDirectory + "/Ls";
+
+            OpenFileDialog dialog = new OpenFileDialog();
+
+            dialog.Multiselect = true;
+
+            
+            string SavePathFile = this.CurrentEXEDirectory + @"/OpenFilePath.vx";
+            if (File.Exists(SavePathFile))
+            {
+                OpenFilePath = File.ReadAllText(SavePathFile);
+            }
+            else
+            {
+                OpenFilePath = "";
+            }
+
+            if (OpenFilePath != "")
+            {
+                dialog.InitialDirectory = OpenFilePath;
+            }
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                OpenFilePath = Path.GetDirectoryName(dialog.FileName);
+                File.WriteAllText(SavePathFile, OpenFilePath);
+            }
+            if (dialog.FileNames.Length > 1)
+            {
+                MessageBox.Show("只允许选择一个文件！");
+            }
+            if (dialog.FileNames.Length == 1)
+            {
+                FileInfo fi = new FileInfo(dialog.FileName);
+
+                IsReadSWBFile = false;
+                IsSealed = false;
+                IsSaved = false;
+
+                if (Directory.Exists(tempUnZipFile))
+                {
+                    Directory.Delete(tempUnZipFile, true);
+                }
+                File.Delete(this.CurrentEXEDirectory + HTMLNAME);
+                File.Delete(this.CurrentEXEDirectory + XMLNAME);
+
+                this.webBrowser_show.Url = null;
+                if (Path.GetExtension(dialog.FileName).ToLower() == ".xml")
+                {
+                    SetMenu(true);
+                    IsReadSWBFile = false;
+                    IsSealed = false;
+                    SaveBtn.Text = "存为商务标文件";
+                    DeleteFiles();
+
+                    inputXMLpath = dialog.FileName;
+                    UseXsdCheckXml(inputXMLpath);
+                    if (!Directory.Exists(VersionDirectory))
+                    {
+                        return;
+                    }
+                    LoadXmlinfo(inputXMLpath);
+                    HtmlFIlePath = this.CurrentEXEDirectory + HTMLNAME;
+                }
+                else if (GetInputFileType(dialog.FileName, tempZipFile))
+                {
+                    SaveSWBPath = dialog.FileName;
+
+                    ZipMethod.MyExtract(tempZipFile, tempUnZipFile);
+                    this.inputXMLpath = tempUnZipFile + XMLNAME;
+                    SetMenu(false);
+                    UseXsdCheckXml(inputXMLpath);
+                    if (!Directory.Exists(VersionDirectory))
+                    {
+                        return;
+                    }
+                    LoadXmlinfo(inputXMLpath);
+
+                    HtmlFIlePath = this.CurrentEXEDirectory + HTMLNAME;
+                    File.Copy(tempUnZipFile + HTMLNAME, HtmlFIlePath);
+                }
+                else
+                {
+                    treeView_SeeStructure.Nodes.Clear();
+                    MessageBox.Show("载入文件类型错误");
+
+
+                }
+            }
+
+        }
+               
+
+        /// <summary>
+        /// 获取xsd文件的名称
+        /// </summary>
+        private void GetXSDfiles()
+        {
+            string strPath = VersionDirectory + "/xsd标准";
+            if (Directory.Exists(strPath))
+            {
+                DirectoryInfo theDir = new DirectoryInfo(strPath);
+
+                FileSystemInfo[] files = theDir.GetFileSystemInfos();
+                foreach (FileSystemInfo file in files)
+                {
+                    XsdList.Add(Path.GetFileNameWithoutExtension(file.FullName));
+                }
+
+            }
+            else
+            {
+
+                MessageBox.Show("缺少XSD文件！请检查");
+            }
+        }
+        /// <summary>
+        /// 转换XML到HTML页面
+        /// </summary>
+        /// <param name="inputXML"></param>
+        private void Showhtml(string inputXML)
+        {
+
+            webBrowser_show.Refresh();
+            DoJs();
+            if (treeView_SeeStructure.SelectedNode.Tag != null && IsReadSWBFile)
+            {
+                if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "招标人")
+                {
+                    webBrowser_show.Navigate(HtmlFIlePath);
+                    return;
+                }
+            }
+            if (treeView_SeeStructure.SelectedNode.Tag != null && IsSealed)
+            {
+                if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "招标人")
+                {
+                    webBrowser_show.Navigate(HtmlFIlePath);
+                    return;
+                }
+            }
+
+                    
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(inputXML);
+            string strDoc = doc.OuterXml;
+
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.LoadXml(strDoc);
+
+            //删除不是本节点及下级第一子节点的其它节点
+            System.Xml.Xsl.XslCompiledTransform xt = new System.Xml.Xsl.XslCompiledTransform(true);
+
+            TreeNode selectNode = treeView_SeeStructure.SelectedNode;
+            int count = treeView_SeeStructure.Nodes.Count;
+            if (treeView_SeeStructure.SelectedNode.Tag != null)
+            {
+
+                #region 单项工程
+                int nodeIndex = treeView_SeeStructure.SelectedNode.Index;
+                if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "单项工程名称")
+                {
+                    XmlNodeList nodelist = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Tag);
+
+                    for (int i = 0; i < nodelist.Count; i++)
+                    {
+                        if (i != nodeIndex)
+                        {
+                            nodelist[i].ParentNode.ParentNode.RemoveChild(nodelist[i].ParentNode);
+                        }
+                    }
+
+                }
+                #endregion
+                #region 单位工程
+                if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "单位工程名称")
+                {
+                    if (treeView_SeeStructure.SelectedNode.Parent != null)
+                    {
+                        int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Index;
+                        XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Tag);
+                        for (int i = 0; i < pList.Count; i++)
+                        {
+                            if (i != sParentnodeIndex)
+                            {
+                                pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                            }
+                        }
+                        XmlNodeList nodelist = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Tag);
+
+                        for (int i = 0; i < nodelist.Count; i++)
+                        {
+                            if (i != nodeIndex)
+                            {
+                                nodelist[i].ParentNode.ParentNode.RemoveChild(nodelist[i].ParentNode);
+                            }
+                        }
+                    }
+                }
+                #endregion
+
+            }
+            else
+            {
+                #region 分部分项
+                if (treeView_SeeStructure.SelectedNode.Parent != null)
+                {
+                    if (treeView_SeeStructure.SelectedNode.Parent.Parent.Parent != null)
+                    {
+                        if (treeView_SeeStructure.SelectedNode.Parent.Parent.PrevNode != null || treeView_SeeStructure.SelectedNode.Parent.Parent.NextNode != null)
+                        {
+                            int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
+                            XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
+                            for (int i = 0; i < pList.Count; i++)
+                            {
+                                if (i != sParentnodeIndex)
+                                {
+                                    pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
+                        XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
+                        for (int i = 0; i < pList.Count; i++)
+                        {
+                            if (i + 2 != sParentnodeIndex)
+                            {
+                                pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                            }
+                        }
+                    }
+
+                    int nodeIndex = treeView_SeeStructure.SelectedNode.Parent.Index;
+                    XmlNodeList nodelist = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Tag);
+                    if (nodelist.Count > 1)
+                    {
+                        for (int i = 0; i < nodelist.Count; i++)
+                        {
+                            if (i != nodeIndex)
+                            {
+                                nodelist[i].ParentNode.ParentNode.RemoveChild(nodelist[i].ParentNode);
+                            }
+                        }
+                    }
+
+                }
+                #endregion
+
+            }
+            xmlDoc.Save("XslUseFile.xml");
+
+
+            string xsltfile = null;
+            string[] str = treeView_SeeStructure.SelectedNode.Text.Split('^');
+            if (treeView_SeeStructure.SelectedNode.Tag != null)
+            {
+                if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "单项工程名称" || treeView_SeeStructure.SelectedNode.Tag.ToString() == "单位工程名称")
+                {
+
+                    xsltfile = str[1] + ".xslt";
+                }
+                else
+                {
+                    xsltfile = treeView_SeeStructure.SelectedNode.Text + ".xslt";
+
+                }
+            }
+            else
+            {
+                xsltfile = treeView_SeeStructure.SelectedNode.Text + ".xslt";
+
+            }
+            if (doc.DocumentElement.Name == "工程量清单")
+            {
+                if (treeView_SeeStructure.SelectedNode.Tag != null)
+                {
+                    if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "单项工程名称" || treeView_SeeStructure.SelectedNode.Tag.ToString() == "单位工程名称")
+                    {
+                        string tmpHtmlFile = CurrentEXEDirectory + "/OK.html";
+                        File.Create(tmpHtmlFile).Close();
+                        webBrowser_show.Navigate(tmpHtmlFile);
+                        return;
+                    }
+                }
+            }
+
+            xt.Load(VersionDirectory + @"\商务标xslt" + @"\" + FileType + @"\" + xsltfile);
+
+
+            string tempHtmlFile = CurrentEXEDirectory + "/OK.html";
+            xt.Transform(@"XslUseFile.xml", tempHtmlFile);
+
+            webBrowser_show.Navigate(tempHtmlFile);
+
+        }
+
+
+        /// <summary>
+        /// 通过XSD文件验证XML格式是否正确
+        /// </summary>
+        /// <param name="SouorceXML"></param>
+        private void UseXsdCheckXml(string SouorceXML)
+        {
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(SouorceXML);
+            XmlNode Xn = xmlDoc.DocumentElement;
+            string version = Xn.Attributes[0].Value;
+            VersionDirectory = this.CurrentEXEDirectory + "/" + version;
+            if (!Directory.Exists(VersionDirectory))
+            {
+                MessageBox.Show("文件版本可能不正确，请检查");
+                return;
+            }
+            GetXSDfiles();
+            for (int i = 0; i < XsdList.Count; i++)
+            {
+                if (Xn.Name == XsdList[i])
+                {
+                    try
+                    {
+                        XsdTest xsd = new XsdTest();
+                        string result = xsd.ValidateFile(SouorceXML, VersionDirectory + "/xsd标准/" + XsdList[i] + ".xsd");
+                        if (result != "正确")
+                        {
+                            MessageBox.Show(result);
+                            Application.Exit();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
+                    break;
+                }
+                if (i == XsdList.Count - 1)
+                {
+                    MessageBox.Show("您载入的不是正确的商务标文件,请检查");
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// 载入XML文件（主程序核心）
+        /// </summary>
+        /// <param name="SouorceXML"></param>
+        private void LoadXmlinfo(string SouorceXML)
+        {
+
+            treeView_SeeStructure.Nodes.Clear();
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(SouorceXML);
+            XmlNode Xn = xmlDoc.DocumentElement;
+
+            FileType = Xn.Name;
+
+            XmlDocument GetNodesDoc = new XmlDocument();
+            GetNodesDoc.Load(VersionDirectory + "/GetInfo.xml");
+            XmlNodeList GetInfoNodes = GetNodesDoc.SelectNodes("//totle");
+            XmlNodeList Mnode = null;
+            for (int it = 0; it < GetInfoNodes.Count; it++)
+            {
+                if (FileType == GetInfoNodes[it].InnerText)
+                {
+                    Mnode = GetInfoNodes[it].ChildNodes;
+                    break;
+                }
+                if (it == GetInfoNodes.Count - 1)
+                {
+
+                    return;
+                }
+
+            }
+
+            #region  各种节点展示调用
+            XmlNode RecruitNode = xmlDoc.SelectSingleNode("//招标人");
+            XmlNode SummaryNode = xmlDoc.SelectSingleNode("//总说明");
+
+            List<KeyValuePair<string, string>> MyNodeLst = new List<KeyValuePair<string, string>>();
+
+            List<string> MyAllNode = new List<string>();
+            for (int k = 0; k < Mnode.Count; k++)
+            {
+                if (Mnode[k].NodeType != XmlNodeType.Text)
+                {
+                    if (Mnode[k].Attributes[0].Value == "招标人" || Mnode[k].Attributes[0].Value == "总说明" || Mnode[k].Attributes[0].Value == "汇总" || Mnode[k].Attributes[0].Value == "单项工程名称" || Mnode[k].Attributes[0].Value == "单位工程名称")
+                    {
+                        MyNodeLst.Add(new KeyValuePair<string, string>(Mnode[k].Attributes[0].Value, Mnode[k].Attributes[1].Value));
+                    }
+                    else
+                    {
+                        MyAllNode.Add(Mnode[k].Attributes[1].Value);
+                    }
+
+                }
+            }
+            if (RecruitNode != null)
+            {
+                TreeNode rctn = new TreeNode();
+                rctn.Text = MyNodeLst[0].Value;
+
+
+                rctn.Tag = MyNodeLst[0].Key;
+                treeView_SeeStructure.Nodes.Add(rctn);
+            }
+            if (SummaryNode != null)
+            {
+                TreeNode scnn = new TreeNode();
+                scnn.Text = MyNodeLst[1].Value;
+                scnn.Tag = MyNodeLst[1].Key;
+                treeView_SeeStructure.Nodes.Add(scnn);
+            }
+
+            XmlNodeList SumList = xmlDoc.SelectNodes("//汇总");
+
+            if (SumList.Count != 0)
+            {
+                for (int i = 0; i < SumList.Count; i++)
+                {
+                    TreeNode sumn = new TreeNode();
+                    sumn.Text = MyNodeLst[2].Value;
+                    sumn.Tag = MyNodeLst[2].Key;
+                    treeView_SeeStructure.Nodes.Add(sumn);
+                    XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+                    if (CountPro.Count != 0)
+                    {
+                        SetNode(CountPro.Count, sumn, 3, MyNodeLst, xmlDoc, MyAllNode);
+                    }
+                    else
+                    {
+                        SetNode(0, sumn, 3, MyNodeLst, xmlDoc, MyAllNode);
+
+                    }
+                }
+            }
+            else
+            {
+                if (MyNodeLst.Count < 3)
+                {
+                    SetNode(0, null, 1, MyNodeLst, xmlDoc, MyAllNode);
+                    return;
+                }
+
+                XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+
+
+                if (CountPro.Count != 0)
+                {
+                    SetNode(CountPro.Count, null, 3, MyNodeLst, xmlDoc, MyAllNode);
+                }
+                else
+                {
+
+
+                    SetNode(0, null, 3, MyNodeLst, xmlDoc, MyAllNode);
+                }
+
+            }
+
+            #endregion
+        }
+        /// <summary>
+        /// 递归节点生成Tree
+        /// </summary>
+        /// <param name="num"></param>
+        /// <param name="n"></param>
+        /// <param name="level"></param>
+        /// <param name="mynode"></param>
+        /// <param name="doc"></param>
+        /// <param name="AllNodes"></param>
+        private void SetNode(int num, TreeNode n, int level, List<KeyValuePair<string, string>> mynode, XmlDocument doc, List<string> AllNodes)
+        {
+            if (num != 0 && level < 5)
+            {
+                for (int i = 0; i < num; i++)
+                {
+                    TreeNode nim = new TreeNode();
+                    XmlNodeList doclist = doc.SelectNodes("//" + mynode[level].Key);
+
+                    string str = null;
+                    if (mynode[level].Key == "单项工程名称")
+                    {
+                        str = doclist[i].InnerText;
+                    }
+                    if (mynode[level].Key == "单位工程名称")
+                    {
+                        if (mynode[level - 1].Key == "单项工程名称")
+                        {
+                            int pr = n.Index;
+                            string[] q = n.Text.Split('^');
+
+
+                            XmlNodeList doclistnew = doc.SelectNodes("//" + mynode[level - 1].Key);
+                            for (int j = 0; j < doclistnew.Count; j++)
+                            {
+                                if (q[0] == doclistnew[j].InnerText)
+                                {
+                                    if (doclistnew[j].NextSibling.ChildNodes.Count > 1)
+                                    {
+                                        str = doclistnew[j].NextSibling.ChildNodes[i].ChildNodes[1].InnerText;
+                                    }
+                                    else
+                                    {
+                                        return;
+                                    }
+                                }
+                            }
+
+                        }
+                        else
+                        {
+                            str = doclist[i].InnerText;
+                        }
+
+
+                    }
+
+
+                    nim.Text = str + "^" + mynode[level].Value;
+
+                    nim.Tag = mynode[level].Key;
+
+
+                    if (n != null)
+                    {
+                        n.Nodes.Add(nim);
+                    }
+                    else
+                    {
+                        treeView_SeeStructure.Nodes.Add(nim);
+                    }
+
+                    if (level == 4)
+                    {
+
+                        for (int ll = 0; ll < AllNodes.Count; ll++)
+                        {
+                            nim.Nodes.Add(AllNodes[ll]);
+                        }
+                    }
+                    else
+                    {
+                        XmlNodeList rcrlist = null;
+
+                        string mNodename = "//" + mynode[level].Key;
+
+                        XmlNodeList rcrlistZC = doc.SelectNodes(mNodename);
+
+                        for (int lk = 0; lk < rcrlistZC.Count; lk++)
+                        {
+                            if (lk == i)
+                            {
+                                rcrlist = rcrlistZC[lk].NextSibling.ChildNodes;
+                            }
+                        }
+                        if (doc.DocumentElement.Name == "工程量清单")
+                        {
+                            SetNode(rcrlist.Count, nim, level + 1, mynode, doc, AllNodes);
+
+                        }
+                        else
+                        {
+                            SetNode(rcrlist.Count - 1, nim, level + 1, mynode, doc, AllNodes);
+                        }
+
+                    }
+
+                }
+
+            }
+            else if (level == 5)
+            {
+                if (n != null)
+                {
+                    for (int jk = 0; jk < AllNodes.Count; jk++)
+                    {
+                        n.Nodes.Add(AllNodes[jk]);
+                    }
+                }
+                else
+                {
+                    for (int jk = 0; jk < AllNodes.Count; jk++)
+                    {
+                        treeView_SeeStructure.Nodes.Add(AllNodes[jk]);
+                    }
+                }
+
+            }
+            else
+            {
+                if (mynode.Count < 3)
+                {
+                    SetNode(0, n, level + 1, mynode, doc, AllNodes);
+                }
+                else if (level == mynode.Count() - 1)
+                {
+                    XmlNodeList doclistkg = doc.SelectNodes("//" + mynode[level].Key);
+
+
+                    SetNode(doclistkg.Count, n, level, mynode, doc, AllNodes);
+                }
+                else
+                {
+                    XmlNodeList doclistkg = doc.SelectNodes("//" + mynode[level + 1].Key);
+                    SetNode(doclistkg.Count, n, level + 1, mynode, doc, AllNodes);
+                }
+
+
+            }
+
+
+
+        }
+        /// <summary>
+        /// 小结点被点击，转到对应的POST函数
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void treeView_SeeStructure_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.Cursor = Cursors.WaitCursor;
+            Showhtml(this.inputXMLpath);
+
+            this.Cursor = Cursors.Default;
+
+        }
+
+
+
+
+        private void webBrowser_show_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        {
+           
+        }
+
+
+        /// <summary>
+        /// 调用网页上的JS函数
+        /// </summary>
+        private void DoJs()
+        {
+
+            if (webBrowser_show.Document == null)
+            {
+                return;
+            }
+
+            if (webBrowser_show.Document.InvokeScript("hasSeal") != null)
+            {
+
+                JSHasValue = webBrowser_show.Document.InvokeScript("hasSeal").ToString();
+                if (JSHasValue == "True")
+                {
+
+                    IsSealed = true;
+                    String outerHTML = webBrowser_show.Document.GetElementsByTagName("HTML")[0].OuterHtml;
+
+                    File.WriteAllText(this.CurrentEXEDirectory + HTMLNAME, outerHTML, System.Text.Encoding.UTF8);
+                    JSHasValue = null;
+                    IsSaved = false;
+
+                }
+                else
+                {
+                    IsSealed = false;
+                }
+            }
+        }
+        /// <summary>
+        /// 获取载入的文件类型
+        /// </summary>
+        /// <param name="inputfile"></param>
+        /// <param name="Zipfile"></param>
+        /// <returns></returns>
+        private bool GetInputFileType(string inputfile, string Zipfile)
+        {
+
+            DeleteFiles();
+
+            string strExtension = Path.GetExtension(inputfile);
+            foreach (KeyValuePair<string, string> kvp in FileSaveType)
+            {
+                if (strExtension == kvp.Value)
+                {
+                    SaveBtn.Text = "保存";
+                    IsReadSWBFile = true;
+                    string tempfile = Path.GetFileNameWithoutExtension(inputfile);
+
+                    if (File.Exists(Zipfile))
+                    {
+                        File.Delete(Zipfile);
+                    }
+                    File.Copy(inputfile, Zipfile);
+
+                    FileType = kvp.Key;
+                    return true;
+                }
+            }
+
+            return false;
+
+        }
+
+        /// <summary>
+        /// 保存商务标文件
+        /// </summary>
+        private void SaveSWBfile()
+        {
+            if (treeView_SeeStructure.SelectedNode != null)
+            {
+                if (treeView_SeeStructure.SelectedNode.Index == 0)
+                {
+                    DoJs();//保证保存时签章信息是正确的
+                }
+            }
+
+            if (!IsSealed)
+            {
+                MessageBox.Show("您还没有进行签章");
+                return;
+            }
+            string tempUnZipFile = this.CurrentEXEDirectory + "/Ls";
+
+            if (IsReadSWBFile)
+            {
+                if (treeView_SeeStructure.SelectedNode.Index == 0)
+                {
+                    String outerHTML = webBrowser_show.Document.GetElementsByTagName("HTML")[0].OuterHtml;
+
+                    File.WriteAllText(this.CurrentEXEDirectory + HTMLNAME, outerHTML, System.Text.Encoding.UTF8);
+
+                }
+            }
+            else
+            {
+                if (!Directory.Exists(tempUnZipFile))
+                {
+                    Directory.CreateDirectory(tempUnZipFile);
+                }
+
+            }
+
+            string tempHtmlFile = tempUnZipFile + XMLNAME;
+
+            File.Copy(inputXMLpath, CurrentEXEDirectory + XMLNAME, true);
+            File.Copy(CurrentEXEDirectory + XMLNAME, tempHtmlFile, true);
+
+            string SourceHtmlPath = CurrentEXEDirectory + HTMLNAME;
+            string tempHtmlPath = tempUnZipFile + HTMLNAME;
+            File.Copy(SourceHtmlPath, tempHtmlPath, true);
+
+            string FilePath = null;
+            if (SaveBtn.Text == "保存")
+            {
+                FilePath = SaveSWBPath;
+                if (File.Exists(FilePath))
+                {
+                    File.Delete(FilePath);
+                }
+
+            }
+            else
+            {
+                SaveFileDialog dialog = new SaveFileDialog();
+                dialog.ShowDialog();
+                if (dialog.FileName == "")
+                {
+                    return;
+                }
+                foreach (KeyValuePair<string, string> kvp in FileSaveType)
+                {
+                    if (FileType == kvp.Key)
+                    {
+                        FilePath = Path.GetDirectoryName(dialog.FileName) + "/" + Path.GetFileNameWithoutExtension(dialog.FileName) + kvp.Value;
+                    }
+                }
+
+            }
+            if (File.Exists(FilePath))
+            {
+                File.Delete(FilePath);
+            }
+
+            ZipMethod.CompressionFile(tempUnZipFile, FilePath);
+            IsSaved = true;
+
+            MessageBox.Show("保存成功", "保存", MessageBoxButtons.OK);
+
+        }
+
+        /// <summary>
+        /// 保存为商务标文件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 存为商务标文件ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+
+            if (IsSaved)
+            {
+                DialogResult dlr = MessageBox.Show("您已经保存了，是否要重新保存？", "标题", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                if (dlr.ToString() == "Yes")
+                {
+                    SaveSWBfile();
+                }
+            }
+            else
+            {
+                SaveSWBfile();
+            }
+        }
+
+        /// <summary>
+        /// 删除文件夹
+        /// </summary>
+        private void DeleteFiles()
+        {
+
+            File.Delete(this.CurrentEXEDirectory + @"/OK.html");
+            File.Delete(this.CurrentEXEDirectory + @"/XslUseFile.xml");
+            File.Delete(this.CurrentEXEDirectory + HTMLNAME);
+            File.Delete(this.CurrentEXEDirectory + XMLNAME);
+
+            if (Directory.Exists(this.CurrentEXEDirectory + @"/Ls"))
+            {
+                Directory.Delete(this.CurrentEXEDirectory + @"/Ls", true);
+            }
+            File.Delete(CurrentEXEDirectory + "/Ls.zip");
+        }
+        /// <summary>
+        /// 窗体关闭事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        {
+
+            if (treeView_SeeStructure.SelectedNode != null)
+            {
+                if (treeView_SeeStructure.SelectedNode.Index == 0)
+                {
+                    DoJs();//调用JS函数
+                }
+            }
+
+
+            if (IsSealed)
+            {
+                if (IsSaved)
+                {
+
+                }
+                else
+                {
+                    DialogResult dlr = MessageBox.Show("您确定不保存？", "标题", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                    if (dlr.ToString() == "No")
+                    {
+                        SaveSWBfile();
+                    }
+
+                    if (dlr.ToString() == "Cancel")
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
+
+                }
+
+            }
+            DeleteFiles();
+        }
+
+
+        /// <summary>
+        /// 退出按钮
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 退出ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Application.Exit();
+        }
+
+        private void SetMenu()
+        {
+
+
+        }
+
+        /// <summary>
+        /// 阻止节点默认事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void treeView_SeeStructure_BeforeSelect(object sender, TreeViewCancelEventArgs e)
+        {
+            if (e.Action == TreeViewAction.Unknown)
+            {
+                e.Cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// 主菜单函数
+        /// </summary>
+        /// <param name="OnlyVersion"></param>
+        private void SetMenu(bool OnlyVersion)
+        {
+            if (OnlyVersion)
+            {
+
+                while (this.menuStrip1.Items.Count > 2)
+                {
+                    this.menuStrip1.Items.RemoveAt(2);
+                }
+                ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
+                bb.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(bb);
+                EventHandler vdd = new EventHandler(this.Version);
+                bb.Click += vdd; 
+            }
+            else
+            {
+
+
+                while (this.menuStrip1.Items.Count > 2)
+                {
+                    this.menuStrip1.Items.RemoveAt(2);
+                }
+                ToolStripMenuItem aa = new ToolStripMenuItem("另存为xml文件");
+                aa.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(aa);
+
+
+
+                EventHandler SaveCK = new EventHandler(this.SaveXml);
+
+                aa.Click += SaveCK;
+
+
+
+                ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
+                bb.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(bb);
+                EventHandler vdd = new EventHandler(this.Version);
+                bb.Click += vdd; 
+            }
+        }
+
+        /// <summary>
+        /// 另存为XML
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void SaveXml(object sender, EventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog();
+            dialog.Filter = "存储类型(*.xml)|*.xml";
+
+            dialog.ShowDialog();
+            if (dialog.FileName == "")
+            {
+                return;
+            }
+
+            File.Copy(inputXMLpath,dialog.FileName, true);
+            MessageBox.Show(Path.GetFileName(dialog.FileName)+"保存成功！");
+
+        }
+
+        /// <summary>
+        /// 版本信息
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void Version(object sender, EventArgs e)
+        {
+
+            MessageBox.Show("当前版本：2.1.0", "版本信息");
+        }
+
+        private delegate void SetPicture();
+
+    }
+}
