@@ -208,7 +208,7 @@ namespace Tender
                 File.Delete(this.CurrentEXEDirectory + HTMLNAME);
                 File.Delete(this.CurrentEXEDirectory + XMLNAME);
 
-                this.webBrowser_show.Url = null;
+                this.webBrowser_show.Navigate("about:blank");
                 if (Path.GetExtension(dialog.FileName).ToLower() == ".xml")
                 {
                     SetMenu(true);
@@ -543,6 +543,7 @@ namespace Tender
                 }
 
             }
+            SaveBtn.Visible = true;
 
             #region  各种节点展示调用
             XmlNode RecruitNode = xmlDoc.SelectSingleNode("//招标人");
