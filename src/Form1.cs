@@ -44,6 +44,7 @@ namespace Tender
             this.InitializeComponent();
             this.ratTreeAndForm = (float)this.treeView_SeeStructure.Width / (float)this.Width;
             this.ratWebAndForm = (float)this.webBrowser_show.Width / (float)this.Width;
+            this.SizeChanged += new System.EventHandler(this.Form1_SizeChanged);
             CurrentEXEDirectory = Application.StartupPath;
             webBrowser_show.ScriptErrorsSuppressed = true;
             DeleteFiles();

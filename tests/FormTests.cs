@@ -116,13 +116,29 @@ namespace Tender.Tests
         /// </summary>
         static string MakeBidFile(string list, string extension)
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder + "/content");
-            File.Copy(list, folder + "/content/Swb.xml");
-            File.WriteAllText(folder + "/content/Fm.html", "<html><body>已签章</body></html>");
-            string bidFile = folder + "/标书" + extension;
-            ZipFile.CreateFromDirectory(folder + "/content", bidFile);
+            string content = TempFile("content");
+            Directory.CreateDirectory(content);
+            File.Copy(list, content + "/Swb.xml");
+            File.WriteAllText(content + "/Fm.html", "<html><body>已签章</body></html>");
+            string bidFile = content + extension;
+            ZipFile.CreateFromDirectory(content, bidFile);
             return bidFile;
+        }
+
+        /// <summary>
+        /// 签章页的 hasSeal() 为真时 DoJs 所做的（Mono 的 WebBrowser 没有引擎，不能运行页面的脚本）
+        /// </summary>
+        static void Seal(Form1 form)
+        {
+            typeof(Form1).GetField("IsSealed", NonPublic).SetValue(form, true);
+            File.WriteAllText(ExeDirectory + "/Fm.html", "<html><body>已签章</body></html>");
+        }
+
+        static string TempFile(string name)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            return folder + "/" + name;
         }
 
         /// <summary>
@@ -185,6 +201,161 @@ namespace Tender.Tests
             string page = File.ReadAllText(ExeDirectory + "/OK.html");
             Assert.Contains(shown, page);
             Assert.DoesNotContain(left, page);
+        }
+
+        [Fact]
+        public void 启动时打开管道传来的清单()
+        {
+            Form1 form = Start();
+            using (NamedPipeServerStream pipe = new NamedPipeServerStream("mypipey"))
+            {
+                Thread host = new Thread(() =>
+                {
+                    pipe.WaitForConnection();
+                    byte[] path = Encoding.Unicode.GetBytes(投标报价清单);
+                    pipe.Write(path, 0, path.Length);
+                    pipe.Dispose();
+                });
+                host.Start();
+
+                // 构造函数已读过一次管道，那时 CurrentEXEDirectory 还不是 exe 所在目录，故再如启动时那样读一次
+                Call(form, "IsPipeOpenFile");
+                host.Join();
+            }
+
+            Assert.Equal(投标树, Show(Tree(form).Nodes));
+        }
+
+        [Theory]
+        [InlineData("版本=\"1.0\"", "版本=\"9.9\"", ".xml", "文件版本可能不正确，请检查")]
+        [InlineData("工程量=\"40\"", "工程量=\"四十\"", ".xml", "四十")]
+        [InlineData("版本", "版本", ".txt", "载入文件类型错误")]
+        public void 载入不合格的文件时说明原因(string from, string to, string extension, string reason)
+        {
+            string file = TempFile("清单" + extension);
+            File.WriteAllText(file, File.ReadAllText(投标报价清单).Replace(from, to));
+            Form1 form = Start();
+
+            List<string> said = Load(form, file, DialogResult.OK);
+            // 清单不合格时程序调用 Application.Exit：收下它发出的退出消息，免得它结束下一个测试的对话框
+            Application.DoEvents();
+
+            Assert.Contains(reason, said.Single());
+        }
+
+        [Fact]
+        public void 载入商务标文件显示结构树并取出签章页()
+        {
+            Form1 form = Start();
+
+            Load(form, MakeBidFile(投标报价清单, ".sllt"));
+
+            Assert.Equal(投标树, Show(Tree(form).Nodes));
+            Assert.Equal(new[] { "文件", "保存", "另存为xml文件", "版本信息" }, form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
+            Assert.Equal("<html><body>已签章</body></html>", File.ReadAllText(ExeDirectory + "/Fm.html"));
+        }
+
+        [Fact]
+        public void 另存为xml文件()
+        {
+            Form1 form = Start();
+            Load(form, MakeBidFile(投标报价清单, ".sllt"));
+            string copy = TempFile("副本.xml");
+
+            List<string> said = Answer(copy, DialogResult.OK);
+            Menu(form, "另存为xml文件").PerformClick();
+
+            Assert.Equal(File.ReadAllText(投标报价清单), File.ReadAllText(copy));
+            Assert.Equal(new[] { "副本.xml保存成功！" }, said);
+        }
+
+        [Fact]
+        public void 保存商务标文件须先签章_存回打开的文件且能再次载入()
+        {
+            Form1 form = Start();
+            string bidFile = MakeBidFile(投标报价清单, ".sllt");
+            Load(form, bidFile);
+            Click(form, 1);
+
+            List<string> said = Answer(DialogResult.OK);
+            Menu(form, "保存").PerformClick();
+            Assert.Equal(new[] { "您还没有进行签章" }, said);
+
+            Seal(form);
+            File.Delete(bidFile);
+            said = Answer(DialogResult.OK);
+            Menu(form, "保存").PerformClick();
+            Assert.Equal(new[] { "保存成功" }, said);
+            using (ZipArchive zip = ZipFile.OpenRead(bidFile))
+            {
+                Assert.Equal(new[] { "Fm.html", "Swb.xml" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n));
+            }
+
+            Form1 again = Start();
+            Load(again, bidFile);
+            Assert.Equal(投标树, Show(Tree(again).Nodes));
+        }
+
+        [Fact]
+        public void 清单签章后按其类型存为商务标文件()
+        {
+            Form1 form = Start();
+            Load(form, 工程量清单);
+            Click(form, 1);
+            Seal(form);
+            string name = TempFile("标书");
+
+            List<string> said = Answer(name, DialogResult.OK);
+            Menu(form, "存为商务标文件").PerformClick();
+
+            Assert.Equal(new[] { "保存成功" }, said);
+            Assert.True(File.Exists(name + ".sllg"));
+        }
+
+        [Fact]
+        public void 版本信息()
+        {
+            Form1 form = Start();
+
+            List<string> said = Answer(DialogResult.OK);
+            Menu(form, "版本信息").PerformClick();
+
+            Assert.Equal(new[] { "当前版本：2.1.0" }, said);
+        }
+
+        [Fact]
+        public void 签章未保存就关闭时先询问_取消则不关_关闭后删除临时文件()
+        {
+            Form1 form = Start();
+            Load(form, 投标报价清单);
+            Click(form, 1);
+            Seal(form);
+
+            List<string> said = Answer(DialogResult.Cancel);
+            form.Close();
+            Assert.Equal(new[] { "您确定不保存？" }, said);
+            Assert.True(form.Visible);
+            Assert.True(File.Exists(ExeDirectory + "/OK.html"));
+
+            Answer(DialogResult.Yes);
+            form.Close();
+            Assert.False(form.Visible);
+            Assert.False(File.Exists(ExeDirectory + "/OK.html"));
+        }
+
+        [Fact]
+        public void 改变窗口大小时树和页面按比例缩放()
+        {
+            Form1 form = Start();
+            TreeView tree = Tree(form);
+            Control browser = (Control)Get(form, "webBrowser_show");
+
+            form.Width = 2 * form.Width;
+
+            // 设计时窗口宽 924，树宽 208，页面宽 692
+            Assert.InRange((float)tree.Width / form.Width, 0.2f, 0.23f);
+            Assert.InRange((float)browser.Width / form.Width, 0.7f, 0.75f);
+            Assert.Equal(tree.Width + 20, browser.Left);
         }
     }
 }
