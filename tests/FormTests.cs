@@ -21,6 +21,7 @@ namespace Tender.Tests
         static readonly string 投标报价清单 = ExeDirectory + "/data/投标报价清单.xml";
         static readonly string 工程量清单 = ExeDirectory + "/data/工程量清单.xml";
         const string 投标树 = "封面 总说明 汇总(1号楼^单项工程汇总表(1号楼土建^单位工程汇总表(分部分项工程量清单计价表) 1号楼安装^单位工程汇总表(分部分项工程量清单计价表)) 2号楼^单项工程汇总表(2号楼土建^单位工程汇总表(分部分项工程量清单计价表)))";
+        const string 签章页 = "<html><body>已签章</body></html>";
         const string 工程量树 = "封面 总说明 汇总(仓库^单项工程(仓库土建^单位工程(分部分项工程量清单) 仓库安装^单位工程(分部分项工程量清单)))";
 
         static object Get(object owner, string name)
@@ -63,29 +64,36 @@ namespace Tender.Tests
             return string.Join(" ", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Show(n.Nodes) + ")" : "")));
         }
 
+        static System.Windows.Forms.Timer answering;
+
         /// <summary>
-        /// 依次回答将出现的模态对话框：文件对话框填入给定的路径，消息框按下给定的按钮；返回各消息框的文字
+        /// 依次回答将出现的模态对话框：文件对话框填入给定的路径，消息框按下给定的按钮；返回各消息框的文字。
+        /// 答完后再出现的对话框都取消，免得测试挂住
         /// </summary>
         static List<string> Answer(params object[] answers)
         {
+            if (answering != null)
+            {
+                answering.Stop();
+            }
             List<string> said = new List<string>();
             Queue<object> queue = new Queue<object>(answers);
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 100;
-            timer.Tick += (s, e) =>
+            answering = new System.Windows.Forms.Timer();
+            answering.Interval = 100;
+            answering.Tick += (s, e) =>
             {
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
                 if (dialog == null)
                 {
                     return;
                 }
-                object answer = queue.Dequeue();
-                if (queue.Count == 0)
-                {
-                    timer.Stop();
-                }
+                object answer = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
                 FieldInfo owner = dialog.GetType().GetField("owner", NonPublic);
-                if (owner != null)
+                if (owner == null)
+                {
+                    said.Add((string)Get(dialog, "msgbox_text"));
+                }
+                if (answer is string)
                 {
                     object fileDialog = owner.GetValue(dialog);
                     ((ComboBox)Get(fileDialog, "fileNameComboBox")).Text = (string)answer;
@@ -93,11 +101,10 @@ namespace Tender.Tests
                 }
                 else
                 {
-                    said.Add((string)Get(dialog, "msgbox_text"));
                     dialog.DialogResult = (DialogResult)answer;
                 }
             };
-            timer.Start();
+            answering.Start();
             return said;
         }
 
@@ -112,15 +119,15 @@ namespace Tender.Tests
         }
 
         /// <summary>
-        /// 手工做一个商务标文件：Swb.xml 与 Fm.html 放在压缩文件的根下
+        /// 手工做一个投标报价清单的商务标文件：Swb.xml 与 Fm.html 放在压缩文件的根下
         /// </summary>
-        static string MakeBidFile(string list, string extension)
+        static string MakeBidFile()
         {
             string content = TempFile("content");
             Directory.CreateDirectory(content);
-            File.Copy(list, content + "/Swb.xml");
-            File.WriteAllText(content + "/Fm.html", "<html><body>已签章</body></html>");
-            string bidFile = content + extension;
+            File.Copy(投标报价清单, content + "/Swb.xml");
+            File.WriteAllText(content + "/Fm.html", 签章页);
+            string bidFile = content + ".sllt";
             ZipFile.CreateFromDirectory(content, bidFile);
             return bidFile;
         }
@@ -131,7 +138,7 @@ namespace Tender.Tests
         static void Seal(Form1 form)
         {
             typeof(Form1).GetField("IsSealed", NonPublic).SetValue(form, true);
-            File.WriteAllText(ExeDirectory + "/Fm.html", "<html><body>已签章</body></html>");
+            File.WriteAllText(ExeDirectory + "/Fm.html", 签章页);
         }
 
         static string TempFile(string name)
@@ -248,18 +255,18 @@ namespace Tender.Tests
         {
             Form1 form = Start();
 
-            Load(form, MakeBidFile(投标报价清单, ".sllt"));
+            Load(form, MakeBidFile());
 
             Assert.Equal(投标树, Show(Tree(form).Nodes));
             Assert.Equal(new[] { "文件", "保存", "另存为xml文件", "版本信息" }, form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
-            Assert.Equal("<html><body>已签章</body></html>", File.ReadAllText(ExeDirectory + "/Fm.html"));
+            Assert.Equal(签章页, File.ReadAllText(ExeDirectory + "/Fm.html"));
         }
 
         [Fact]
         public void 另存为xml文件()
         {
             Form1 form = Start();
-            Load(form, MakeBidFile(投标报价清单, ".sllt"));
+            Load(form, MakeBidFile());
             string copy = TempFile("副本.xml");
 
             List<string> said = Answer(copy, DialogResult.OK);
@@ -273,7 +280,7 @@ namespace Tender.Tests
         public void 保存商务标文件须先签章_存回打开的文件且能再次载入()
         {
             Form1 form = Start();
-            string bidFile = MakeBidFile(投标报价清单, ".sllt");
+            string bidFile = MakeBidFile();
             Load(form, bidFile);
             Click(form, 1);
 
@@ -282,7 +289,7 @@ namespace Tender.Tests
             Assert.Equal(new[] { "您还没有进行签章" }, said);
 
             Seal(form);
-            File.Delete(bidFile);
+            File.Delete(bidFile); // 保存须重新写出打开的文件
             said = Answer(DialogResult.OK);
             Menu(form, "保存").PerformClick();
             Assert.Equal(new[] { "保存成功" }, said);
