@@ -1,6 +1,5 @@
 // 替身：代替用文件启动商务标工具的那个程序（它不属于本项目）。
 // 它在命名管道 mypipey 上等商务标工具连上来，把命令行给出的文件的完整路径按 Unicode 写过去，然后结束。
-using System;
 using System.IO;
 using System.IO.Pipes;
 using System.Text;
