@@ -110,6 +110,7 @@ namespace Tender
                 #endregion
 
                 string strResult = new StreamReader(pipeClient, Encoding.Unicode).ReadToEnd();
+                pipeClient.Close();
                 System.Console.WriteLine("读取数据！");
                 System.Console.WriteLine(strResult);
 
@@ -261,6 +262,7 @@ namespace Tender
         /// </summary>
         private void GetXSDfiles()
         {
+            XsdList.Clear();
             string strPath = VersionDirectory + "/xsd标准";
             if (Directory.Exists(strPath))
             {
@@ -370,7 +372,7 @@ namespace Tender
             else
             {
                 #region 分部分项
-                if (treeView_SeeStructure.SelectedNode.Parent != null)
+                if (treeView_SeeStructure.SelectedNode.Parent != null && treeView_SeeStructure.SelectedNode.Parent.Parent != null)
                 {
                     if (treeView_SeeStructure.SelectedNode.Parent.Parent.Parent != null)
                     {
@@ -417,7 +419,7 @@ namespace Tender
                 #endregion
 
             }
-            xmlDoc.Save("XslUseFile.xml");
+            xmlDoc.Save(CurrentEXEDirectory + "/XslUseFile.xml");
 
 
             string xsltfile = null;
@@ -458,7 +460,7 @@ namespace Tender
 
 
             string tempHtmlFile = CurrentEXEDirectory + "/OK.html";
-            xt.Transform(@"XslUseFile.xml", tempHtmlFile);
+            xt.Transform(CurrentEXEDirectory + "/XslUseFile.xml", tempHtmlFile);
 
             webBrowser_show.Navigate(tempHtmlFile);
 
@@ -495,6 +497,7 @@ namespace Tender
                         {
                             MessageBox.Show(result);
                             Application.Exit();
+                            VersionDirectory = null;
                         }
                     }
                     catch (Exception ex)
@@ -595,6 +598,11 @@ namespace Tender
                     sumn.Text = MyNodeLst[2].Value;
                     sumn.Tag = MyNodeLst[2].Key;
                     treeView_SeeStructure.Nodes.Add(sumn);
+                    if (MyNodeLst.Count < 4)
+                    {
+                        SetNode(0, sumn, 1, MyNodeLst, xmlDoc, MyAllNode);
+                        continue;
+                    }
                     XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
                     if (CountPro.Count != 0)
                     {
@@ -609,7 +617,7 @@ namespace Tender
             }
             else
             {
-                if (MyNodeLst.Count < 3)
+                if (MyNodeLst.Count < 4)
                 {
                     SetNode(0, null, 1, MyNodeLst, xmlDoc, MyAllNode);
                     return;
@@ -762,7 +770,7 @@ namespace Tender
             }
             else
             {
-                if (mynode.Count < 3)
+                if (mynode.Count < 4)
                 {
                     SetNode(0, n, level + 1, mynode, doc, AllNodes);
                 }

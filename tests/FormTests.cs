@@ -210,6 +210,28 @@ namespace Tender.Tests
             Assert.DoesNotContain(left, page);
         }
 
+        [Theory]
+        [InlineData("汇总", "封面 总说明 汇总(分部分项工程量清单计价表)", new[] { 2, 0 })]
+        [InlineData("工程", "封面 总说明 分部分项工程量清单计价表", new[] { 2 })]
+        public void 版本只配到汇总时分部分项挂在汇总下或根下且能点击(string summary, string tree, int[] path)
+        {
+            string version = ExeDirectory + "/3.0";
+            Directory.CreateDirectory(version + "/xsd标准");
+            Directory.CreateDirectory(version + "/商务标xslt/投标报价清单");
+            File.WriteAllText(version + "/GetInfo.xml", "<GetInfo><totle>投标报价清单<节点 编码=\"招标人\" 名称=\"封面\"/><节点 编码=\"总说明\" 名称=\"总说明\"/><节点 编码=\"汇总\" 名称=\"汇总\"/><节点 编码=\"分部分项\" 名称=\"分部分项工程量清单计价表\"/></totle></GetInfo>");
+            File.WriteAllText(version + "/xsd标准/投标报价清单.xsd", "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"投标报价清单\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" maxOccurs=\"unbounded\"/></xs:sequence><xs:anyAttribute processContents=\"skip\"/></xs:complexType></xs:element></xs:schema>");
+            File.Copy(ExeDirectory + "/1.0/商务标xslt/投标报价清单/分部分项工程量清单计价表.xslt", version + "/商务标xslt/投标报价清单/分部分项工程量清单计价表.xslt", true);
+            string file = TempFile("清单.xml");
+            File.WriteAllText(file, File.ReadAllText(投标报价清单).Replace("版本=\"1.0\"", "版本=\"3.0\"").Replace("汇总>", summary + ">"));
+            Form1 form = Start();
+
+            Load(form, file);
+            Assert.Equal(tree, Show(Tree(form).Nodes));
+            Click(form, path);
+
+            Assert.Contains("配管", File.ReadAllText(ExeDirectory + "/OK.html"));
+        }
+
         [Fact]
         public void 启动时打开管道传来的清单()
         {
