@@ -42,8 +42,8 @@ namespace Tender
         public Form1()
         {
             this.InitializeComponent();
-            this.ratTreeAndForm = (float)this.treeView_SeeStructure.Width / (float)this.Width;
-            this.ratWebAndForm = (float)this.webBrowser_show.Width / (float)this.Width;
+            this.ratTreeAndForm = (float)this.treeView_SeeStructure.Width / this.Width;
+            this.ratWebAndForm = (float)this.webBrowser_show.Width / this.Width;
             this.SizeChanged += new System.EventHandler(this.Form1_SizeChanged);
             CurrentEXEDirectory = Application.StartupPath;
             webBrowser_show.ScriptErrorsSuppressed = true;
@@ -197,8 +197,6 @@ namespace Tender
             }
             if (dialog.FileNames.Length == 1)
             {
-                FileInfo fi = new FileInfo(dialog.FileName);
-
                 IsReadSWBFile = false;
                 IsSealed = false;
                 IsSaved = false;
@@ -311,17 +309,14 @@ namespace Tender
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.Load(inputXML);
-            string strDoc = doc.OuterXml;
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.LoadXml(strDoc);
+            xmlDoc.LoadXml(doc.OuterXml);
 
             //删除不是本节点及下级第一子节点的其它节点
             System.Xml.Xsl.XslCompiledTransform xt = new System.Xml.Xsl.XslCompiledTransform(true);
 
-            TreeNode selectNode = treeView_SeeStructure.SelectedNode;
-            int count = treeView_SeeStructure.Nodes.Count;
             if (treeView_SeeStructure.SelectedNode.Tag != null)
             {
 
@@ -668,7 +663,6 @@ namespace Tender
                     {
                         if (mynode[level - 1].Key == "单项工程名称")
                         {
-                            int pr = n.Index;
                             string[] q = n.Text.Split('^');
 
 
@@ -774,7 +768,7 @@ namespace Tender
                 {
                     SetNode(0, n, level + 1, mynode, doc, AllNodes);
                 }
-                else if (level == mynode.Count() - 1)
+                else if (level == mynode.Count - 1)
                 {
                     XmlNodeList doclistkg = doc.SelectNodes("//" + mynode[level].Key);
 
@@ -866,8 +860,6 @@ namespace Tender
                 {
                     SaveBtn.Text = "保存";
                     IsReadSWBFile = true;
-                    string tempfile = Path.GetFileNameWithoutExtension(inputfile);
-
                     if (File.Exists(Zipfile))
                     {
                         File.Delete(Zipfile);
@@ -1098,8 +1090,7 @@ namespace Tender
                 ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
                 bb.Font = menuStrip1.Items[0].Font;
                 this.menuStrip1.Items.Add(bb);
-                EventHandler vdd = new EventHandler(this.Version);
-                bb.Click += vdd; 
+                bb.Click += new EventHandler(this.Version);
             }
             else
             {
@@ -1115,17 +1106,14 @@ namespace Tender
 
 
 
-                EventHandler SaveCK = new EventHandler(this.SaveXml);
-
-                aa.Click += SaveCK;
+                aa.Click += new EventHandler(this.SaveXml);
 
 
 
                 ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
                 bb.Font = menuStrip1.Items[0].Font;
                 this.menuStrip1.Items.Add(bb);
-                EventHandler vdd = new EventHandler(this.Version);
-                bb.Click += vdd; 
+                bb.Click += new EventHandler(this.Version);
             }
         }
 
