@@ -29,7 +29,7 @@ namespace Tender
         string FileType;
         string VersionDirectory;
         List<string> XsdList = new List<string>();
-        string HtmlFIlePath;
+        string HtmlFilePath;
         string HTMLNAME = "/Fm.html";
         string XMLNAME = "/Swb.xml";
         Dictionary<string, string> FileSaveType = new Dictionary<string, string>
@@ -73,7 +73,7 @@ namespace Tender
                     return;
                 }
                 LoadXmlinfo(inputXMLpath);
-                HtmlFIlePath = CurrentEXEDirectory + HTMLNAME;
+                HtmlFilePath = CurrentEXEDirectory + HTMLNAME;
             
             }
         }
@@ -224,7 +224,7 @@ namespace Tender
                         return;
                     }
                     LoadXmlinfo(inputXMLpath);
-                    HtmlFIlePath = this.CurrentEXEDirectory + HTMLNAME;
+                    HtmlFilePath = this.CurrentEXEDirectory + HTMLNAME;
                 }
                 else if (GetInputFileType(dialog.FileName, tempZipFile))
                 {
@@ -240,8 +240,8 @@ namespace Tender
                     }
                     LoadXmlinfo(inputXMLpath);
 
-                    HtmlFIlePath = this.CurrentEXEDirectory + HTMLNAME;
-                    File.Copy(tempUnZipFile + HTMLNAME, HtmlFIlePath);
+                    HtmlFilePath = this.CurrentEXEDirectory + HTMLNAME;
+                    File.Copy(tempUnZipFile + HTMLNAME, HtmlFilePath);
                 }
                 else
                 {
@@ -292,7 +292,7 @@ namespace Tender
             {
                 if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "招标人")
                 {
-                    webBrowser_show.Navigate(HtmlFIlePath);
+                    webBrowser_show.Navigate(HtmlFilePath);
                     return;
                 }
             }
@@ -300,7 +300,7 @@ namespace Tender
             {
                 if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "招标人")
                 {
-                    webBrowser_show.Navigate(HtmlFIlePath);
+                    webBrowser_show.Navigate(HtmlFilePath);
                     return;
                 }
             }
@@ -465,12 +465,12 @@ namespace Tender
         /// <summary>
         /// 通过XSD文件验证XML格式是否正确
         /// </summary>
-        /// <param name="SouorceXML"></param>
-        private void UseXsdCheckXml(string SouorceXML)
+        /// <param name="SourceXML"></param>
+        private void UseXsdCheckXml(string SourceXML)
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(SouorceXML);
+            xmlDoc.Load(SourceXML);
             XmlNode Xn = xmlDoc.DocumentElement;
             string version = Xn.Attributes[0].Value;
             VersionDirectory = this.CurrentEXEDirectory + "/" + version;
@@ -487,7 +487,7 @@ namespace Tender
                     try
                     {
                         XsdTest xsd = new XsdTest();
-                        string result = xsd.ValidateFile(SouorceXML, VersionDirectory + "/xsd标准/" + XsdList[i] + ".xsd");
+                        string result = xsd.ValidateFile(SourceXML, VersionDirectory + "/xsd标准/" + XsdList[i] + ".xsd");
                         if (result != "正确")
                         {
                             MessageBox.Show(result);
@@ -512,14 +512,14 @@ namespace Tender
         /// <summary>
         /// 载入XML文件（主程序核心）
         /// </summary>
-        /// <param name="SouorceXML"></param>
-        private void LoadXmlinfo(string SouorceXML)
+        /// <param name="SourceXML"></param>
+        private void LoadXmlinfo(string SourceXML)
         {
 
             treeView_SeeStructure.Nodes.Clear();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(SouorceXML);
+            xmlDoc.Load(SourceXML);
             XmlNode Xn = xmlDoc.DocumentElement;
 
             FileType = Xn.Name;
@@ -651,7 +651,7 @@ namespace Tender
             {
                 for (int i = 0; i < num; i++)
                 {
-                    TreeNode nim = new TreeNode();
+                    TreeNode newNode = new TreeNode();
                     XmlNodeList doclist = doc.SelectNodes("//" + mynode[level].Key);
 
                     string str = null;
@@ -692,18 +692,18 @@ namespace Tender
                     }
 
 
-                    nim.Text = str + "^" + mynode[level].Value;
+                    newNode.Text = str + "^" + mynode[level].Value;
 
-                    nim.Tag = mynode[level].Key;
+                    newNode.Tag = mynode[level].Key;
 
 
                     if (n != null)
                     {
-                        n.Nodes.Add(nim);
+                        n.Nodes.Add(newNode);
                     }
                     else
                     {
-                        treeView_SeeStructure.Nodes.Add(nim);
+                        treeView_SeeStructure.Nodes.Add(newNode);
                     }
 
                     if (level == 4)
@@ -711,7 +711,7 @@ namespace Tender
 
                         for (int ll = 0; ll < AllNodes.Count; ll++)
                         {
-                            nim.Nodes.Add(AllNodes[ll]);
+                            newNode.Nodes.Add(AllNodes[ll]);
                         }
                     }
                     else
@@ -731,12 +731,12 @@ namespace Tender
                         }
                         if (doc.DocumentElement.Name == "工程量清单")
                         {
-                            SetNode(rcrlist.Count, nim, level + 1, mynode, doc, AllNodes);
+                            SetNode(rcrlist.Count, newNode, level + 1, mynode, doc, AllNodes);
 
                         }
                         else
                         {
-                            SetNode(rcrlist.Count - 1, nim, level + 1, mynode, doc, AllNodes);
+                            SetNode(rcrlist.Count - 1, newNode, level + 1, mynode, doc, AllNodes);
                         }
 
                     }
@@ -914,10 +914,10 @@ namespace Tender
 
             }
 
-            string tempHtmlFile = tempUnZipFile + XMLNAME;
+            string tempXmlFile = tempUnZipFile + XMLNAME;
 
             File.Copy(inputXMLpath, CurrentEXEDirectory + XMLNAME, true);
-            File.Copy(CurrentEXEDirectory + XMLNAME, tempHtmlFile, true);
+            File.Copy(CurrentEXEDirectory + XMLNAME, tempXmlFile, true);
 
             string SourceHtmlPath = CurrentEXEDirectory + HTMLNAME;
             string tempHtmlPath = tempUnZipFile + HTMLNAME;
@@ -1087,10 +1087,10 @@ namespace Tender
                 {
                     this.menuStrip1.Items.RemoveAt(2);
                 }
-                ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
-                bb.Font = menuStrip1.Items[0].Font;
-                this.menuStrip1.Items.Add(bb);
-                bb.Click += new EventHandler(this.Version);
+                ToolStripMenuItem versionItem = new ToolStripMenuItem("版本信息");
+                versionItem.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(versionItem);
+                versionItem.Click += new EventHandler(this.Version);
             }
             else
             {
@@ -1100,20 +1100,20 @@ namespace Tender
                 {
                     this.menuStrip1.Items.RemoveAt(2);
                 }
-                ToolStripMenuItem aa = new ToolStripMenuItem("另存为xml文件");
-                aa.Font = menuStrip1.Items[0].Font;
-                this.menuStrip1.Items.Add(aa);
+                ToolStripMenuItem saveXmlItem = new ToolStripMenuItem("另存为xml文件");
+                saveXmlItem.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(saveXmlItem);
 
 
 
-                aa.Click += new EventHandler(this.SaveXml);
+                saveXmlItem.Click += new EventHandler(this.SaveXml);
 
 
 
-                ToolStripMenuItem bb = new ToolStripMenuItem("版本信息");
-                bb.Font = menuStrip1.Items[0].Font;
-                this.menuStrip1.Items.Add(bb);
-                bb.Click += new EventHandler(this.Version);
+                ToolStripMenuItem versionItem = new ToolStripMenuItem("版本信息");
+                versionItem.Font = menuStrip1.Items[0].Font;
+                this.menuStrip1.Items.Add(versionItem);
+                versionItem.Click += new EventHandler(this.Version);
             }
         }
 
