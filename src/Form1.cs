@@ -718,15 +718,11 @@ namespace Tender
                     {
                         XmlNodeList rcrlist = null;
 
-                        string mNodename = "//" + mynode[level].Key;
-
-                        XmlNodeList rcrlistZC = doc.SelectNodes(mNodename);
-
-                        for (int lk = 0; lk < rcrlistZC.Count; lk++)
+                        for (int lk = 0; lk < doclist.Count; lk++)
                         {
                             if (lk == i)
                             {
-                                rcrlist = rcrlistZC[lk].NextSibling.ChildNodes;
+                                rcrlist = doclist[lk].NextSibling.ChildNodes;
                             }
                         }
                         if (doc.DocumentElement.Name == "工程量清单")
