@@ -568,19 +568,19 @@ namespace Tender
             }
             if (RecruitNode != null)
             {
-                TreeNode rctn = new TreeNode();
-                rctn.Text = MyNodeLst[0].Value;
+                TreeNode recruitTreeNode = new TreeNode();
+                recruitTreeNode.Text = MyNodeLst[0].Value;
 
 
-                rctn.Tag = MyNodeLst[0].Key;
-                treeView_SeeStructure.Nodes.Add(rctn);
+                recruitTreeNode.Tag = MyNodeLst[0].Key;
+                treeView_SeeStructure.Nodes.Add(recruitTreeNode);
             }
             if (SummaryNode != null)
             {
-                TreeNode scnn = new TreeNode();
-                scnn.Text = MyNodeLst[1].Value;
-                scnn.Tag = MyNodeLst[1].Key;
-                treeView_SeeStructure.Nodes.Add(scnn);
+                TreeNode summaryTreeNode = new TreeNode();
+                summaryTreeNode.Text = MyNodeLst[1].Value;
+                summaryTreeNode.Tag = MyNodeLst[1].Key;
+                treeView_SeeStructure.Nodes.Add(summaryTreeNode);
             }
 
             XmlNodeList SumList = xmlDoc.SelectNodes("//汇总");
@@ -663,13 +663,13 @@ namespace Tender
                     {
                         if (mynode[level - 1].Key == "单项工程名称")
                         {
-                            string[] q = n.Text.Split('^');
+                            string[] parentTextParts = n.Text.Split('^');
 
 
                             XmlNodeList doclistnew = doc.SelectNodes("//" + mynode[level - 1].Key);
                             for (int j = 0; j < doclistnew.Count; j++)
                             {
-                                if (q[0] == doclistnew[j].InnerText)
+                                if (parentTextParts[0] == doclistnew[j].InnerText)
                                 {
                                     if (doclistnew[j].NextSibling.ChildNodes.Count > 1)
                                     {
@@ -716,23 +716,23 @@ namespace Tender
                     }
                     else
                     {
-                        XmlNodeList rcrlist = null;
+                        XmlNodeList childList = null;
 
                         for (int lk = 0; lk < doclist.Count; lk++)
                         {
                             if (lk == i)
                             {
-                                rcrlist = doclist[lk].NextSibling.ChildNodes;
+                                childList = doclist[lk].NextSibling.ChildNodes;
                             }
                         }
                         if (doc.DocumentElement.Name == "工程量清单")
                         {
-                            SetNode(rcrlist.Count, newNode, level + 1, mynode, doc, AllNodes);
+                            SetNode(childList.Count, newNode, level + 1, mynode, doc, AllNodes);
 
                         }
                         else
                         {
-                            SetNode(rcrlist.Count - 1, newNode, level + 1, mynode, doc, AllNodes);
+                            SetNode(childList.Count - 1, newNode, level + 1, mynode, doc, AllNodes);
                         }
 
                     }
@@ -766,15 +766,15 @@ namespace Tender
                 }
                 else if (level == mynode.Count - 1)
                 {
-                    XmlNodeList doclistkg = doc.SelectNodes("//" + mynode[level].Key);
+                    XmlNodeList levelList = doc.SelectNodes("//" + mynode[level].Key);
 
 
-                    SetNode(doclistkg.Count, n, level, mynode, doc, AllNodes);
+                    SetNode(levelList.Count, n, level, mynode, doc, AllNodes);
                 }
                 else
                 {
-                    XmlNodeList doclistkg = doc.SelectNodes("//" + mynode[level + 1].Key);
-                    SetNode(doclistkg.Count, n, level + 1, mynode, doc, AllNodes);
+                    XmlNodeList levelList = doc.SelectNodes("//" + mynode[level + 1].Key);
+                    SetNode(levelList.Count, n, level + 1, mynode, doc, AllNodes);
                 }
 
 
