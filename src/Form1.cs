@@ -527,12 +527,12 @@ namespace Tender
             XmlDocument GetNodesDoc = new XmlDocument();
             GetNodesDoc.Load(VersionDirectory + "/GetInfo.xml");
             XmlNodeList GetInfoNodes = GetNodesDoc.SelectNodes("//totle");
-            XmlNodeList Mnode = null;
+            XmlNodeList infoNodes = null;
             for (int it = 0; it < GetInfoNodes.Count; it++)
             {
                 if (FileType == GetInfoNodes[it].InnerText)
                 {
-                    Mnode = GetInfoNodes[it].ChildNodes;
+                    infoNodes = GetInfoNodes[it].ChildNodes;
                     break;
                 }
                 if (it == GetInfoNodes.Count - 1)
@@ -551,17 +551,17 @@ namespace Tender
             List<KeyValuePair<string, string>> MyNodeLst = new List<KeyValuePair<string, string>>();
 
             List<string> MyAllNode = new List<string>();
-            for (int k = 0; k < Mnode.Count; k++)
+            for (int k = 0; k < infoNodes.Count; k++)
             {
-                if (Mnode[k].NodeType != XmlNodeType.Text)
+                if (infoNodes[k].NodeType != XmlNodeType.Text)
                 {
-                    if (Mnode[k].Attributes[0].Value == "招标人" || Mnode[k].Attributes[0].Value == "总说明" || Mnode[k].Attributes[0].Value == "汇总" || Mnode[k].Attributes[0].Value == "单项工程名称" || Mnode[k].Attributes[0].Value == "单位工程名称")
+                    if (infoNodes[k].Attributes[0].Value == "招标人" || infoNodes[k].Attributes[0].Value == "总说明" || infoNodes[k].Attributes[0].Value == "汇总" || infoNodes[k].Attributes[0].Value == "单项工程名称" || infoNodes[k].Attributes[0].Value == "单位工程名称")
                     {
-                        MyNodeLst.Add(new KeyValuePair<string, string>(Mnode[k].Attributes[0].Value, Mnode[k].Attributes[1].Value));
+                        MyNodeLst.Add(new KeyValuePair<string, string>(infoNodes[k].Attributes[0].Value, infoNodes[k].Attributes[1].Value));
                     }
                     else
                     {
-                        MyAllNode.Add(Mnode[k].Attributes[1].Value);
+                        MyAllNode.Add(infoNodes[k].Attributes[1].Value);
                     }
 
                 }
@@ -589,23 +589,23 @@ namespace Tender
             {
                 for (int i = 0; i < SumList.Count; i++)
                 {
-                    TreeNode sumn = new TreeNode();
-                    sumn.Text = MyNodeLst[2].Value;
-                    sumn.Tag = MyNodeLst[2].Key;
-                    treeView_SeeStructure.Nodes.Add(sumn);
+                    TreeNode sumTreeNode = new TreeNode();
+                    sumTreeNode.Text = MyNodeLst[2].Value;
+                    sumTreeNode.Tag = MyNodeLst[2].Key;
+                    treeView_SeeStructure.Nodes.Add(sumTreeNode);
                     if (MyNodeLst.Count < 4)
                     {
-                        SetNode(0, sumn, 1, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(0, sumTreeNode, 1, MyNodeLst, xmlDoc, MyAllNode);
                         continue;
                     }
                     XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
                     if (CountPro.Count != 0)
                     {
-                        SetNode(CountPro.Count, sumn, 3, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(CountPro.Count, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
                     }
                     else
                     {
-                        SetNode(0, sumn, 3, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(0, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
 
                     }
                 }
