@@ -315,7 +315,7 @@ namespace Tender
             xmlDoc.LoadXml(doc.OuterXml);
 
             //删除不是本节点及下级第一子节点的其它节点
-            System.Xml.Xsl.XslCompiledTransform xt = new System.Xml.Xsl.XslCompiledTransform(true);
+            System.Xml.Xsl.XslCompiledTransform transform = new System.Xml.Xsl.XslCompiledTransform(true);
 
             if (treeView_SeeStructure.SelectedNode.Tag != null)
             {
@@ -418,13 +418,13 @@ namespace Tender
 
 
             string xsltfile = null;
-            string[] str = treeView_SeeStructure.SelectedNode.Text.Split('^');
+            string[] textParts = treeView_SeeStructure.SelectedNode.Text.Split('^');
             if (treeView_SeeStructure.SelectedNode.Tag != null)
             {
                 if (treeView_SeeStructure.SelectedNode.Tag.ToString() == "单项工程名称" || treeView_SeeStructure.SelectedNode.Tag.ToString() == "单位工程名称")
                 {
 
-                    xsltfile = str[1] + ".xslt";
+                    xsltfile = textParts[1] + ".xslt";
                 }
                 else
                 {
@@ -451,11 +451,11 @@ namespace Tender
                 }
             }
 
-            xt.Load(VersionDirectory + @"\商务标xslt" + @"\" + FileType + @"\" + xsltfile);
+            transform.Load(VersionDirectory + @"\商务标xslt" + @"\" + FileType + @"\" + xsltfile);
 
 
             string tempHtmlFile = CurrentEXEDirectory + "/OK.html";
-            xt.Transform(CurrentEXEDirectory + "/XslUseFile.xml", tempHtmlFile);
+            transform.Transform(CurrentEXEDirectory + "/XslUseFile.xml", tempHtmlFile);
 
             webBrowser_show.Navigate(tempHtmlFile);
 
@@ -598,10 +598,10 @@ namespace Tender
                         SetNode(0, sumTreeNode, 1, MyNodeLst, xmlDoc, MyAllNode);
                         continue;
                     }
-                    XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
-                    if (CountPro.Count != 0)
+                    XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+                    if (projectNodes.Count != 0)
                     {
-                        SetNode(CountPro.Count, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(projectNodes.Count, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
                     }
                     else
                     {
@@ -618,12 +618,12 @@ namespace Tender
                     return;
                 }
 
-                XmlNodeList CountPro = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+                XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
 
 
-                if (CountPro.Count != 0)
+                if (projectNodes.Count != 0)
                 {
-                    SetNode(CountPro.Count, null, 3, MyNodeLst, xmlDoc, MyAllNode);
+                    SetNode(projectNodes.Count, null, 3, MyNodeLst, xmlDoc, MyAllNode);
                 }
                 else
                 {
@@ -640,12 +640,12 @@ namespace Tender
         /// 递归节点生成Tree
         /// </summary>
         /// <param name="num"></param>
-        /// <param name="n"></param>
+        /// <param name="parentNode"></param>
         /// <param name="level"></param>
         /// <param name="mynode"></param>
         /// <param name="doc"></param>
         /// <param name="AllNodes"></param>
-        private void SetNode(int num, TreeNode n, int level, List<KeyValuePair<string, string>> mynode, XmlDocument doc, List<string> AllNodes)
+        private void SetNode(int num, TreeNode parentNode, int level, List<KeyValuePair<string, string>> mynode, XmlDocument doc, List<string> AllNodes)
         {
             if (num != 0 && level < 5)
             {
@@ -654,26 +654,26 @@ namespace Tender
                     TreeNode newNode = new TreeNode();
                     XmlNodeList doclist = doc.SelectNodes("//" + mynode[level].Key);
 
-                    string str = null;
+                    string projectName = null;
                     if (mynode[level].Key == "单项工程名称")
                     {
-                        str = doclist[i].InnerText;
+                        projectName = doclist[i].InnerText;
                     }
                     if (mynode[level].Key == "单位工程名称")
                     {
                         if (mynode[level - 1].Key == "单项工程名称")
                         {
-                            string[] parentTextParts = n.Text.Split('^');
+                            string[] parentTextParts = parentNode.Text.Split('^');
 
 
-                            XmlNodeList doclistnew = doc.SelectNodes("//" + mynode[level - 1].Key);
-                            for (int j = 0; j < doclistnew.Count; j++)
+                            XmlNodeList parentList = doc.SelectNodes("//" + mynode[level - 1].Key);
+                            for (int j = 0; j < parentList.Count; j++)
                             {
-                                if (parentTextParts[0] == doclistnew[j].InnerText)
+                                if (parentTextParts[0] == parentList[j].InnerText)
                                 {
-                                    if (doclistnew[j].NextSibling.ChildNodes.Count > 1)
+                                    if (parentList[j].NextSibling.ChildNodes.Count > 1)
                                     {
-                                        str = doclistnew[j].NextSibling.ChildNodes[i].ChildNodes[1].InnerText;
+                                        projectName = parentList[j].NextSibling.ChildNodes[i].ChildNodes[1].InnerText;
                                     }
                                     else
                                     {
@@ -685,21 +685,21 @@ namespace Tender
                         }
                         else
                         {
-                            str = doclist[i].InnerText;
+                            projectName = doclist[i].InnerText;
                         }
 
 
                     }
 
 
-                    newNode.Text = str + "^" + mynode[level].Value;
+                    newNode.Text = projectName + "^" + mynode[level].Value;
 
                     newNode.Tag = mynode[level].Key;
 
 
-                    if (n != null)
+                    if (parentNode != null)
                     {
-                        n.Nodes.Add(newNode);
+                        parentNode.Nodes.Add(newNode);
                     }
                     else
                     {
@@ -742,11 +742,11 @@ namespace Tender
             }
             else if (level == 5)
             {
-                if (n != null)
+                if (parentNode != null)
                 {
                     for (int jk = 0; jk < AllNodes.Count; jk++)
                     {
-                        n.Nodes.Add(AllNodes[jk]);
+                        parentNode.Nodes.Add(AllNodes[jk]);
                     }
                 }
                 else
@@ -762,19 +762,19 @@ namespace Tender
             {
                 if (mynode.Count < 4)
                 {
-                    SetNode(0, n, level + 1, mynode, doc, AllNodes);
+                    SetNode(0, parentNode, level + 1, mynode, doc, AllNodes);
                 }
                 else if (level == mynode.Count - 1)
                 {
                     XmlNodeList levelList = doc.SelectNodes("//" + mynode[level].Key);
 
 
-                    SetNode(levelList.Count, n, level, mynode, doc, AllNodes);
+                    SetNode(levelList.Count, parentNode, level, mynode, doc, AllNodes);
                 }
                 else
                 {
                     XmlNodeList levelList = doc.SelectNodes("//" + mynode[level + 1].Key);
-                    SetNode(levelList.Count, n, level + 1, mynode, doc, AllNodes);
+                    SetNode(levelList.Count, parentNode, level + 1, mynode, doc, AllNodes);
                 }
 
 
