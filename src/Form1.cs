@@ -471,8 +471,8 @@ namespace Tender
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(SourceXML);
-            XmlNode Xn = xmlDoc.DocumentElement;
-            string version = Xn.Attributes[0].Value;
+            XmlNode rootNode = xmlDoc.DocumentElement;
+            string version = rootNode.Attributes[0].Value;
             VersionDirectory = this.CurrentEXEDirectory + "/" + version;
             if (!Directory.Exists(VersionDirectory))
             {
@@ -482,7 +482,7 @@ namespace Tender
             GetXSDfiles();
             for (int i = 0; i < XsdList.Count; i++)
             {
-                if (Xn.Name == XsdList[i])
+                if (rootNode.Name == XsdList[i])
                 {
                     try
                     {
@@ -520,9 +520,9 @@ namespace Tender
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(SourceXML);
-            XmlNode Xn = xmlDoc.DocumentElement;
+            XmlNode rootNode = xmlDoc.DocumentElement;
 
-            FileType = Xn.Name;
+            FileType = rootNode.Name;
 
             XmlDocument GetNodesDoc = new XmlDocument();
             GetNodesDoc.Load(VersionDirectory + "/GetInfo.xml");
@@ -968,8 +968,8 @@ namespace Tender
 
             if (IsSaved)
             {
-                DialogResult dlr = MessageBox.Show("您已经保存了，是否要重新保存？", "标题", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                if (dlr.ToString() == "Yes")
+                DialogResult result = MessageBox.Show("您已经保存了，是否要重新保存？", "标题", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                if (result == DialogResult.Yes)
                 {
                     SaveSWBfile();
                 }
@@ -1022,13 +1022,13 @@ namespace Tender
                 }
                 else
                 {
-                    DialogResult dlr = MessageBox.Show("您确定不保存？", "标题", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-                    if (dlr.ToString() == "No")
+                    DialogResult result = MessageBox.Show("您确定不保存？", "标题", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                    if (result == DialogResult.No)
                     {
                         SaveSWBfile();
                     }
 
-                    if (dlr.ToString() == "Cancel")
+                    if (result == DialogResult.Cancel)
                     {
                         e.Cancel = true;
                         return;
