@@ -548,20 +548,20 @@ namespace Tender
             XmlNode RecruitNode = xmlDoc.SelectSingleNode("//招标人");
             XmlNode SummaryNode = xmlDoc.SelectSingleNode("//总说明");
 
-            List<KeyValuePair<string, string>> MyNodeLst = new List<KeyValuePair<string, string>>();
+            List<KeyValuePair<string, string>> levelNodes = new List<KeyValuePair<string, string>>();
 
-            List<string> MyAllNode = new List<string>();
+            List<string> pageNames = new List<string>();
             for (int k = 0; k < infoNodes.Count; k++)
             {
                 if (infoNodes[k].NodeType != XmlNodeType.Text)
                 {
                     if (infoNodes[k].Attributes[0].Value == "招标人" || infoNodes[k].Attributes[0].Value == "总说明" || infoNodes[k].Attributes[0].Value == "汇总" || infoNodes[k].Attributes[0].Value == "单项工程名称" || infoNodes[k].Attributes[0].Value == "单位工程名称")
                     {
-                        MyNodeLst.Add(new KeyValuePair<string, string>(infoNodes[k].Attributes[0].Value, infoNodes[k].Attributes[1].Value));
+                        levelNodes.Add(new KeyValuePair<string, string>(infoNodes[k].Attributes[0].Value, infoNodes[k].Attributes[1].Value));
                     }
                     else
                     {
-                        MyAllNode.Add(infoNodes[k].Attributes[1].Value);
+                        pageNames.Add(infoNodes[k].Attributes[1].Value);
                     }
 
                 }
@@ -569,17 +569,17 @@ namespace Tender
             if (RecruitNode != null)
             {
                 TreeNode recruitTreeNode = new TreeNode();
-                recruitTreeNode.Text = MyNodeLst[0].Value;
+                recruitTreeNode.Text = levelNodes[0].Value;
 
 
-                recruitTreeNode.Tag = MyNodeLst[0].Key;
+                recruitTreeNode.Tag = levelNodes[0].Key;
                 treeView_SeeStructure.Nodes.Add(recruitTreeNode);
             }
             if (SummaryNode != null)
             {
                 TreeNode summaryTreeNode = new TreeNode();
-                summaryTreeNode.Text = MyNodeLst[1].Value;
-                summaryTreeNode.Tag = MyNodeLst[1].Key;
+                summaryTreeNode.Text = levelNodes[1].Value;
+                summaryTreeNode.Tag = levelNodes[1].Key;
                 treeView_SeeStructure.Nodes.Add(summaryTreeNode);
             }
 
@@ -590,46 +590,46 @@ namespace Tender
                 for (int i = 0; i < SumList.Count; i++)
                 {
                     TreeNode sumTreeNode = new TreeNode();
-                    sumTreeNode.Text = MyNodeLst[2].Value;
-                    sumTreeNode.Tag = MyNodeLst[2].Key;
+                    sumTreeNode.Text = levelNodes[2].Value;
+                    sumTreeNode.Tag = levelNodes[2].Key;
                     treeView_SeeStructure.Nodes.Add(sumTreeNode);
-                    if (MyNodeLst.Count < 4)
+                    if (levelNodes.Count < 4)
                     {
-                        SetNode(0, sumTreeNode, 1, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(0, sumTreeNode, 1, levelNodes, xmlDoc, pageNames);
                         continue;
                     }
-                    XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+                    XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + levelNodes[3].Key);
                     if (projectNodes.Count != 0)
                     {
-                        SetNode(projectNodes.Count, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(projectNodes.Count, sumTreeNode, 3, levelNodes, xmlDoc, pageNames);
                     }
                     else
                     {
-                        SetNode(0, sumTreeNode, 3, MyNodeLst, xmlDoc, MyAllNode);
+                        SetNode(0, sumTreeNode, 3, levelNodes, xmlDoc, pageNames);
 
                     }
                 }
             }
             else
             {
-                if (MyNodeLst.Count < 4)
+                if (levelNodes.Count < 4)
                 {
-                    SetNode(0, null, 1, MyNodeLst, xmlDoc, MyAllNode);
+                    SetNode(0, null, 1, levelNodes, xmlDoc, pageNames);
                     return;
                 }
 
-                XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + MyNodeLst[3].Key);
+                XmlNodeList projectNodes = xmlDoc.SelectNodes("//" + levelNodes[3].Key);
 
 
                 if (projectNodes.Count != 0)
                 {
-                    SetNode(projectNodes.Count, null, 3, MyNodeLst, xmlDoc, MyAllNode);
+                    SetNode(projectNodes.Count, null, 3, levelNodes, xmlDoc, pageNames);
                 }
                 else
                 {
 
 
-                    SetNode(0, null, 3, MyNodeLst, xmlDoc, MyAllNode);
+                    SetNode(0, null, 3, levelNodes, xmlDoc, pageNames);
                 }
 
             }
@@ -642,31 +642,31 @@ namespace Tender
         /// <param name="num"></param>
         /// <param name="parentNode"></param>
         /// <param name="level"></param>
-        /// <param name="mynode"></param>
+        /// <param name="levelNodes"></param>
         /// <param name="doc"></param>
-        /// <param name="AllNodes"></param>
-        private void SetNode(int num, TreeNode parentNode, int level, List<KeyValuePair<string, string>> mynode, XmlDocument doc, List<string> AllNodes)
+        /// <param name="pageNames"></param>
+        private void SetNode(int num, TreeNode parentNode, int level, List<KeyValuePair<string, string>> levelNodes, XmlDocument doc, List<string> pageNames)
         {
             if (num != 0 && level < 5)
             {
                 for (int i = 0; i < num; i++)
                 {
                     TreeNode newNode = new TreeNode();
-                    XmlNodeList doclist = doc.SelectNodes("//" + mynode[level].Key);
+                    XmlNodeList nameNodes = doc.SelectNodes("//" + levelNodes[level].Key);
 
                     string projectName = null;
-                    if (mynode[level].Key == "单项工程名称")
+                    if (levelNodes[level].Key == "单项工程名称")
                     {
-                        projectName = doclist[i].InnerText;
+                        projectName = nameNodes[i].InnerText;
                     }
-                    if (mynode[level].Key == "单位工程名称")
+                    if (levelNodes[level].Key == "单位工程名称")
                     {
-                        if (mynode[level - 1].Key == "单项工程名称")
+                        if (levelNodes[level - 1].Key == "单项工程名称")
                         {
                             string[] parentTextParts = parentNode.Text.Split('^');
 
 
-                            XmlNodeList parentList = doc.SelectNodes("//" + mynode[level - 1].Key);
+                            XmlNodeList parentList = doc.SelectNodes("//" + levelNodes[level - 1].Key);
                             for (int j = 0; j < parentList.Count; j++)
                             {
                                 if (parentTextParts[0] == parentList[j].InnerText)
@@ -685,16 +685,16 @@ namespace Tender
                         }
                         else
                         {
-                            projectName = doclist[i].InnerText;
+                            projectName = nameNodes[i].InnerText;
                         }
 
 
                     }
 
 
-                    newNode.Text = projectName + "^" + mynode[level].Value;
+                    newNode.Text = projectName + "^" + levelNodes[level].Value;
 
-                    newNode.Tag = mynode[level].Key;
+                    newNode.Tag = levelNodes[level].Key;
 
 
                     if (parentNode != null)
@@ -709,30 +709,30 @@ namespace Tender
                     if (level == 4)
                     {
 
-                        for (int ll = 0; ll < AllNodes.Count; ll++)
+                        for (int ll = 0; ll < pageNames.Count; ll++)
                         {
-                            newNode.Nodes.Add(AllNodes[ll]);
+                            newNode.Nodes.Add(pageNames[ll]);
                         }
                     }
                     else
                     {
                         XmlNodeList childList = null;
 
-                        for (int lk = 0; lk < doclist.Count; lk++)
+                        for (int lk = 0; lk < nameNodes.Count; lk++)
                         {
                             if (lk == i)
                             {
-                                childList = doclist[lk].NextSibling.ChildNodes;
+                                childList = nameNodes[lk].NextSibling.ChildNodes;
                             }
                         }
                         if (doc.DocumentElement.Name == "工程量清单")
                         {
-                            SetNode(childList.Count, newNode, level + 1, mynode, doc, AllNodes);
+                            SetNode(childList.Count, newNode, level + 1, levelNodes, doc, pageNames);
 
                         }
                         else
                         {
-                            SetNode(childList.Count - 1, newNode, level + 1, mynode, doc, AllNodes);
+                            SetNode(childList.Count - 1, newNode, level + 1, levelNodes, doc, pageNames);
                         }
 
                     }
@@ -744,37 +744,37 @@ namespace Tender
             {
                 if (parentNode != null)
                 {
-                    for (int jk = 0; jk < AllNodes.Count; jk++)
+                    for (int jk = 0; jk < pageNames.Count; jk++)
                     {
-                        parentNode.Nodes.Add(AllNodes[jk]);
+                        parentNode.Nodes.Add(pageNames[jk]);
                     }
                 }
                 else
                 {
-                    for (int jk = 0; jk < AllNodes.Count; jk++)
+                    for (int jk = 0; jk < pageNames.Count; jk++)
                     {
-                        treeView_SeeStructure.Nodes.Add(AllNodes[jk]);
+                        treeView_SeeStructure.Nodes.Add(pageNames[jk]);
                     }
                 }
 
             }
             else
             {
-                if (mynode.Count < 4)
+                if (levelNodes.Count < 4)
                 {
-                    SetNode(0, parentNode, level + 1, mynode, doc, AllNodes);
+                    SetNode(0, parentNode, level + 1, levelNodes, doc, pageNames);
                 }
-                else if (level == mynode.Count - 1)
+                else if (level == levelNodes.Count - 1)
                 {
-                    XmlNodeList levelList = doc.SelectNodes("//" + mynode[level].Key);
+                    XmlNodeList levelList = doc.SelectNodes("//" + levelNodes[level].Key);
 
 
-                    SetNode(levelList.Count, parentNode, level, mynode, doc, AllNodes);
+                    SetNode(levelList.Count, parentNode, level, levelNodes, doc, pageNames);
                 }
                 else
                 {
-                    XmlNodeList levelList = doc.SelectNodes("//" + mynode[level + 1].Key);
-                    SetNode(levelList.Count, parentNode, level + 1, mynode, doc, AllNodes);
+                    XmlNodeList levelList = doc.SelectNodes("//" + levelNodes[level + 1].Key);
+                    SetNode(levelList.Count, parentNode, level + 1, levelNodes, doc, pageNames);
                 }
 
 
