@@ -341,13 +341,13 @@ namespace Tender
                 {
                     if (treeView_SeeStructure.SelectedNode.Parent != null)
                     {
-                        int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Index;
-                        XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Tag);
-                        for (int i = 0; i < pList.Count; i++)
+                        int parentIndex = treeView_SeeStructure.SelectedNode.Parent.Index;
+                        XmlNodeList parentList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Tag);
+                        for (int i = 0; i < parentList.Count; i++)
                         {
-                            if (i != sParentnodeIndex)
+                            if (i != parentIndex)
                             {
-                                pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                                parentList[i].ParentNode.ParentNode.RemoveChild(parentList[i].ParentNode);
                             }
                         }
                         XmlNodeList nodelist = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Tag);
@@ -373,26 +373,26 @@ namespace Tender
                     {
                         if (treeView_SeeStructure.SelectedNode.Parent.Parent.PrevNode != null || treeView_SeeStructure.SelectedNode.Parent.Parent.NextNode != null)
                         {
-                            int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
-                            XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
-                            for (int i = 0; i < pList.Count; i++)
+                            int parentIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
+                            XmlNodeList parentList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
+                            for (int i = 0; i < parentList.Count; i++)
                             {
-                                if (i != sParentnodeIndex)
+                                if (i != parentIndex)
                                 {
-                                    pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                                    parentList[i].ParentNode.ParentNode.RemoveChild(parentList[i].ParentNode);
                                 }
                             }
                         }
                     }
                     else
                     {
-                        int sParentnodeIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
-                        XmlNodeList pList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
-                        for (int i = 0; i < pList.Count; i++)
+                        int parentIndex = treeView_SeeStructure.SelectedNode.Parent.Parent.Index;
+                        XmlNodeList parentList = xmlDoc.SelectNodes("//" + treeView_SeeStructure.SelectedNode.Parent.Parent.Tag);
+                        for (int i = 0; i < parentList.Count; i++)
                         {
-                            if (i + 2 != sParentnodeIndex)
+                            if (i + 2 != parentIndex)
                             {
-                                pList[i].ParentNode.ParentNode.RemoveChild(pList[i].ParentNode);
+                                parentList[i].ParentNode.ParentNode.RemoveChild(parentList[i].ParentNode);
                             }
                         }
                     }
