@@ -524,18 +524,18 @@ namespace Tender
 
             FileType = rootNode.Name;
 
-            XmlDocument GetNodesDoc = new XmlDocument();
-            GetNodesDoc.Load(VersionDirectory + "/GetInfo.xml");
-            XmlNodeList GetInfoNodes = GetNodesDoc.SelectNodes("//totle");
+            XmlDocument infoDoc = new XmlDocument();
+            infoDoc.Load(VersionDirectory + "/GetInfo.xml");
+            XmlNodeList typeNodes = infoDoc.SelectNodes("//totle");
             XmlNodeList infoNodes = null;
-            for (int it = 0; it < GetInfoNodes.Count; it++)
+            for (int i = 0; i < typeNodes.Count; i++)
             {
-                if (FileType == GetInfoNodes[it].InnerText)
+                if (FileType == typeNodes[i].InnerText)
                 {
-                    infoNodes = GetInfoNodes[it].ChildNodes;
+                    infoNodes = typeNodes[i].ChildNodes;
                     break;
                 }
-                if (it == GetInfoNodes.Count - 1)
+                if (i == typeNodes.Count - 1)
                 {
 
                     return;
