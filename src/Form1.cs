@@ -709,20 +709,20 @@ namespace Tender
                     if (level == 4)
                     {
 
-                        for (int ll = 0; ll < pageNames.Count; ll++)
+                        for (int j = 0; j < pageNames.Count; j++)
                         {
-                            newNode.Nodes.Add(pageNames[ll]);
+                            newNode.Nodes.Add(pageNames[j]);
                         }
                     }
                     else
                     {
                         XmlNodeList childList = null;
 
-                        for (int lk = 0; lk < nameNodes.Count; lk++)
+                        for (int j = 0; j < nameNodes.Count; j++)
                         {
-                            if (lk == i)
+                            if (j == i)
                             {
-                                childList = nameNodes[lk].NextSibling.ChildNodes;
+                                childList = nameNodes[j].NextSibling.ChildNodes;
                             }
                         }
                         if (doc.DocumentElement.Name == "工程量清单")
@@ -744,16 +744,16 @@ namespace Tender
             {
                 if (parentNode != null)
                 {
-                    for (int jk = 0; jk < pageNames.Count; jk++)
+                    for (int i = 0; i < pageNames.Count; i++)
                     {
-                        parentNode.Nodes.Add(pageNames[jk]);
+                        parentNode.Nodes.Add(pageNames[i]);
                     }
                 }
                 else
                 {
-                    for (int jk = 0; jk < pageNames.Count; jk++)
+                    for (int i = 0; i < pageNames.Count; i++)
                     {
-                        treeView_SeeStructure.Nodes.Add(pageNames[jk]);
+                        treeView_SeeStructure.Nodes.Add(pageNames[i]);
                     }
                 }
 
