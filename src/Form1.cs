@@ -85,9 +85,9 @@ namespace Tender
         /// <returns></returns>
         public string UTF8ToUnicode(string recvStr)
         {
-            byte[] s_str = System.Text.Encoding.UTF8.GetBytes(recvStr);// 将utf-8的字符串转换为 utf-8编码格式的字节数组
-            byte[] d_str = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.Default, s_str);// 将 utf-8编码格式的字节数组 转换成 GB2312的字节数组
-            return System.Text.Encoding.Default.GetString(d_str);
+            byte[] utf8Bytes = System.Text.Encoding.UTF8.GetBytes(recvStr);// 将utf-8的字符串转换为 utf-8编码格式的字节数组
+            byte[] defaultBytes = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.Default, utf8Bytes);// 将 utf-8编码格式的字节数组 转换成 GB2312的字节数组
+            return System.Text.Encoding.Default.GetString(defaultBytes);
         }
 
         /// <summary>
