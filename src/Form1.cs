@@ -165,7 +165,7 @@ namespace Tender
         private void 载入ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string tempZipFile = this.CurrentEXEDirectory + "/Ls.zip";
-            string tempUnZipFile = this.CurrentEXEDirectory + "/Ls";
+            string tempUnZipDirectory = this.CurrentEXEDirectory + "/Ls";
 
             OpenFileDialog dialog = new OpenFileDialog();
 
@@ -201,9 +201,9 @@ namespace Tender
                 IsSealed = false;
                 IsSaved = false;
 
-                if (Directory.Exists(tempUnZipFile))
+                if (Directory.Exists(tempUnZipDirectory))
                 {
-                    Directory.Delete(tempUnZipFile, true);
+                    Directory.Delete(tempUnZipDirectory, true);
                 }
                 File.Delete(this.CurrentEXEDirectory + HTMLNAME);
                 File.Delete(this.CurrentEXEDirectory + XMLNAME);
@@ -230,8 +230,8 @@ namespace Tender
                 {
                     SaveSWBPath = dialog.FileName;
 
-                    ZipMethod.MyExtract(tempZipFile, tempUnZipFile);
-                    this.inputXMLpath = tempUnZipFile + XMLNAME;
+                    ZipMethod.MyExtract(tempZipFile, tempUnZipDirectory);
+                    this.inputXMLpath = tempUnZipDirectory + XMLNAME;
                     SetMenu(false);
                     UseXsdCheckXml(inputXMLpath);
                     if (!Directory.Exists(VersionDirectory))
@@ -241,7 +241,7 @@ namespace Tender
                     LoadXmlinfo(inputXMLpath);
 
                     HtmlFilePath = this.CurrentEXEDirectory + HTMLNAME;
-                    File.Copy(tempUnZipFile + HTMLNAME, HtmlFilePath);
+                    File.Copy(tempUnZipDirectory + HTMLNAME, HtmlFilePath);
                 }
                 else
                 {
@@ -889,7 +889,7 @@ namespace Tender
                 MessageBox.Show("您还没有进行签章");
                 return;
             }
-            string tempUnZipFile = this.CurrentEXEDirectory + "/Ls";
+            string tempUnZipDirectory = this.CurrentEXEDirectory + "/Ls";
 
             if (IsReadSWBFile)
             {
@@ -903,20 +903,20 @@ namespace Tender
             }
             else
             {
-                if (!Directory.Exists(tempUnZipFile))
+                if (!Directory.Exists(tempUnZipDirectory))
                 {
-                    Directory.CreateDirectory(tempUnZipFile);
+                    Directory.CreateDirectory(tempUnZipDirectory);
                 }
 
             }
 
-            string tempXmlFile = tempUnZipFile + XMLNAME;
+            string tempXmlFile = tempUnZipDirectory + XMLNAME;
 
             File.Copy(inputXMLpath, CurrentEXEDirectory + XMLNAME, true);
             File.Copy(CurrentEXEDirectory + XMLNAME, tempXmlFile, true);
 
             string SourceHtmlPath = CurrentEXEDirectory + HTMLNAME;
-            string tempHtmlPath = tempUnZipFile + HTMLNAME;
+            string tempHtmlPath = tempUnZipDirectory + HTMLNAME;
             File.Copy(SourceHtmlPath, tempHtmlPath, true);
 
             string FilePath = null;
@@ -951,7 +951,7 @@ namespace Tender
                 File.Delete(FilePath);
             }
 
-            ZipMethod.CompressionFile(tempUnZipFile, FilePath);
+            ZipMethod.CompressionFile(tempUnZipDirectory, FilePath);
             IsSaved = true;
 
             MessageBox.Show("保存成功", "保存", MessageBoxButtons.OK);
